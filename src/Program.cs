@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Runtime.InteropServices.WindowsRuntime;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -7,6 +8,17 @@ using Windows.Devices.Bluetooth;
 
 namespace BLEMeasure
 {
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new Form1());
+        }
+    }
+
     internal partial class BluetoothDeviceUser
     {
         public BluetoothLEDevice bluetoothDevice = null;
@@ -97,6 +109,7 @@ namespace BLEMeasure
             // deviceID is stored only after success. After a failed first attempt DeviceID stays
             // null, and Reconnect passes that value to FromIdAsync.
             deviceID = DeviceId;
+            await LinkGatt();
 
             return true;
         }
@@ -170,7 +183,6 @@ namespace BLEMeasure
                 return false;
             }
 
-            this.bluetoothDevice.ConnectionStatusChanged += this.BluetoothLEDevice_ConnectionStatusChanged;
             islinking = false;
             return true;
         }
@@ -225,6 +237,7 @@ namespace BLEMeasure
             // await, so the worker completes before the reconnect finishes.
             if (await BluetoothReConnect(DeviceID))
             {
+                await LinkGatt();
                 this.StateChanged(BlueState.isLinked, null);
             }
         }
@@ -283,6 +296,7 @@ namespace BLEMeasure
 
             if (await BluetoothReConnect(DeviceID))
             {
+                await LinkGatt();
                 this.StateChanged(BlueState.isLinked, null);
             }
         }
@@ -350,6 +364,49 @@ namespace BLEMeasure
             }
             islinking = false;
             return true;
+        }
+
+        /// <summary>
+        /// 接続したデバイスのGATT：書き込みをarrayGatt[0]、通知をarrayGatt[1]へ、通知を受信開始
+        /// </summary>
+        async Task LinkGatt()
+        {
+            var result = await this.bluetoothDevice.GetGattServicesAsync(BluetoothCacheMode.Uncached);
+            foreach (var gattService in result.Services)
+            {
+                var characteristics = (await gattService.GetCharacteristicsAsync()).Characteristics;
+                var write = characteristics.FirstOrDefault(c => c.CharacteristicProperties.HasFlag(Windows.Devices.Bluetooth.GenericAttributeProfile.GattCharacteristicProperties.WriteWithoutResponse));
+                var notify = characteristics.FirstOrDefault(c => c.CharacteristicProperties.HasFlag(Windows.Devices.Bluetooth.GenericAttributeProfile.GattCharacteristicProperties.Notify));
+                if (write != null && notify != null)
+                {
+                    service = gattService;
+                    arrayGatt[0] = write;
+                    arrayGatt[1] = notify;
+                    notify.ValueChanged += Characteristic_ValueChanged;
+                    await notify.WriteClientCharacteristicConfigurationDescriptorAsync(Windows.Devices.Bluetooth.GenericAttributeProfile.GattClientCharacteristicConfigurationDescriptorValue.Notify);
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// 切断：接続ループを止め、イベントを外してリンクを閉じる
+        /// </summary>
+        public void DisConnect(object sender, EventArgs e)
+        {
+            isAlive = false;
+            this.bluetoothDevice.ConnectionStatusChanged -= this.BluetoothLEDevice_ConnectionStatusChanged;
+            this.bluetoothDevice.NameChanged -= this.BluetoothLEDevice_NameChanged;
+            if (arrayGatt[1] != null)
+            {
+                arrayGatt[1].ValueChanged -= Characteristic_ValueChanged;
+            }
+            panelSet.SendCMD -= sendCMD;
+            panelSet.EquipClose -= DisConnect;
+            service?.Dispose();
+            this.bluetoothDevice.Dispose();
+
+            StateChanged(BlueState.isClose, null);
         }
 
         /// <summary>

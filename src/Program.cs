@@ -109,7 +109,6 @@ namespace BLEMeasure
             // deviceID is stored only after success. After a failed first attempt DeviceID stays
             // null, and Reconnect passes that value to FromIdAsync.
             deviceID = DeviceId;
-            await LinkGatt();
 
             return true;
         }
@@ -157,6 +156,7 @@ namespace BLEMeasure
                         
                         if (result.Status == Windows.Devices.Bluetooth.GenericAttributeProfile.GattCommunicationStatus.Success) 
                         { 
+                            await LinkGatt();
                             this.StateChanged(BlueState.isLinked, null);
                             islinking = false;
                             return true;
@@ -183,6 +183,7 @@ namespace BLEMeasure
                 return false;
             }
 
+            await LinkGatt();
             islinking = false;
             return true;
         }
@@ -237,7 +238,6 @@ namespace BLEMeasure
             // await, so the worker completes before the reconnect finishes.
             if (await BluetoothReConnect(DeviceID))
             {
-                await LinkGatt();
                 this.StateChanged(BlueState.isLinked, null);
             }
         }
@@ -296,7 +296,6 @@ namespace BLEMeasure
 
             if (await BluetoothReConnect(DeviceID))
             {
-                await LinkGatt();
                 this.StateChanged(BlueState.isLinked, null);
             }
         }
@@ -339,6 +338,7 @@ namespace BLEMeasure
 
                         if (result.Status == Windows.Devices.Bluetooth.GenericAttributeProfile.GattCommunicationStatus.Success)
                         {
+                            await LinkGatt();
                             this.StateChanged(BlueState.isLinked, null);
                             islinking = false;
                             return true;
@@ -362,6 +362,7 @@ namespace BLEMeasure
                 islinking = false;
                 return false;
             }
+            await LinkGatt();
             islinking = false;
             return true;
         }

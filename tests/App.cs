@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -101,15 +102,33 @@ namespace BLEMeasure.Tests
         public void Connect(string address)
         {
             WaitFor(() => ListLine(address) != null);
-            Ui(() => Find<ListBox>("listBoxDevice").SelectedIndex = Find<ListBox>("listBoxDevice").Items.Cast<object>()
-                .Select(item => item.ToString()).ToList().FindIndex(line => line.StartsWith(address.ToUpper())));
-            Click("buttonConnect");
+            Form.BeginInvoke((Action)(() =>
+            {
+                var list = Find<ListBox>("listBoxDevice");
+                list.SelectedIndex = list.Items.Cast<object>().Select(item => item.ToString()).ToList().FindIndex(line => line.StartsWith(address.ToUpper()));
+                Find<Button>("buttonConnect").PerformClick();
+            }));
         }
 
         public void Send(PanelSet panel, string command)
         {
             Ui(() => Find<TextBox>("textBoxCmd", panel).Text = command);
             Click("buttonSend", panel);
+        }
+
+        /// <summary>The connection of channel 1 or 2.</summary>
+        internal BluetoothDeviceUser User(int channel)
+        {
+            return ((BluetoothDeviceUser[])typeof(Form1).GetField("users", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form))[channel - 1];
+        }
+
+        /// <summary>Connects a new meter to the first free channel and returns its address.</summary>
+        public string Linked(PanelSet panel, string name = "Meter")
+        {
+            string address = NewMeter(name);
+            Connect(address);
+            WaitFor(() => Ui(() => Find<Button>("buttonSend", panel).Enabled));
+            return address;
         }
 
         /// <summary>The open error dialog's text, or null.</summary>

@@ -121,7 +121,7 @@ namespace BLEMeasure.Tests
                 Assert.False(shown.IsCompleted);
 
                 app.Click("button1", (Form)app.Ui(() => Application.OpenForms["ErrMessage"]));
-                Assert.True(shown.Wait(5000));
+                App.WaitFor(() => shown.IsCompleted);
                 Assert.Null(app.Dialog());
             }
         }

@@ -1,7 +1,6 @@
 // Stand-in for the Windows Runtime Bluetooth LE API (Windows.Devices.Bluetooth): only the members
 // that BLEMeasure calls. A device object links its meter while the meter is in range (see Radio).
 using System;
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using Windows.Devices.Bluetooth.GenericAttributeProfile;
 using Windows.Foundation;

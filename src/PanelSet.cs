@@ -54,11 +54,7 @@ namespace BLEMeasure
         /// <summary>状態表示（設備名に続く）</summary>
         public string Info
         {
-            set
-            {
-                string info = InfoInit + value;
-                OnUI(() => labelInfo.Text = info);
-            }
+            set { OnUI(() => labelInfo.Text = textBoxName.Text + value); }
         }
 
         /// <summary>接続中：送信・切断ボタン有効</summary>

@@ -51,8 +51,8 @@ namespace BLEMeasure
         Form1 form;
 
         /// <summary>
-        /// True while a connect attempt runs. ReConnect returns at once while it is set, so a
-        /// Connected event raised by the attempt itself starts no second attempt.
+        /// True while a connect attempt runs. ReConnect and Reconnect return at once while it is
+        /// set, so a link event raised during the attempt starts no second attempt.
         /// </summary>
         bool islinking = false;
 
@@ -107,7 +107,7 @@ namespace BLEMeasure
                 return false;
             }
             // deviceID is stored only after success. After a failed first attempt DeviceID stays
-            // null, and Reconnect passes that value to FromIdAsync.
+            // null; Reconnect runs only once a panel is bound, so it never passes that null on.
             deviceID = DeviceId;
 
             return true;
@@ -236,6 +236,11 @@ namespace BLEMeasure
         {
             // This is async void run from BackgroundWorker.DoWork. DoWork returns at the first
             // await, so the worker completes before the reconnect finishes.
+            if (islinking || bleDevice == null)
+            {
+                return;
+            }
+
             if (await BluetoothReConnect(DeviceID))
             {
                 this.StateChanged(BlueState.isLinked, null);
@@ -301,12 +306,21 @@ namespace BLEMeasure
         }
 
         /// <summary>
-        /// Creates a fresh BluetoothLEDevice from the id and subscribes the handlers on that new
-        /// object. Success and failure report the same way as in BluetoothConnect.
+        /// Lets go of the dropped BluetoothLEDevice, creates a fresh one from the id and subscribes
+        /// the handlers on that new object. Success and failure report the same way as in
+        /// BluetoothConnect.
         /// </summary>
         public async Task<bool> BluetoothReConnect(string DeviceId)
         {
             islinking = true;
+            this.bluetoothDevice.ConnectionStatusChanged -= this.BluetoothLEDevice_ConnectionStatusChanged;
+            this.bluetoothDevice.NameChanged -= this.BluetoothLEDevice_NameChanged;
+            if (arrayGatt[1] != null)
+            {
+                arrayGatt[1].ValueChanged -= Characteristic_ValueChanged;
+            }
+            service?.Dispose();
+            this.bluetoothDevice.Dispose();
             this.bluetoothDevice = await BluetoothLEDevice.FromIdAsync(DeviceId);
 
             if (this.bluetoothDevice == null)
@@ -479,9 +493,9 @@ namespace BLEMeasure
                 return;
             }
 
-            // A link that is not Connected switches the panel to reconnecting, but only once it is
-            // bound, then retries on a worker. A return to Connected runs ReConnect only when a
-            // panel is bound.
+            // A link that is not Connected switches the panel to reconnecting and retries on a
+            // worker (Reconnect), both only once it is bound. A return to Connected runs ReConnect
+            // only when a panel is bound.
             if (this.bluetoothDevice.ConnectionStatus != BluetoothConnectionStatus.Connected)
             {
                 if(bleDevice!=null)

@@ -1,8 +1,10 @@
 using System;
 using System.Drawing;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using Windows.Devices.Bluetooth;
 using Xunit;
 
 namespace BLEMeasure.Tests
@@ -107,12 +109,15 @@ namespace BLEMeasure.Tests
                 var ch1 = app.Find<BleDevice>("bleDevice1");
                 var panel1 = app.Find<PanelSet>("panelSet1");
                 string address = app.Linked(panel1, "Back");
+                BluetoothLEDevice dropped = app.User(1).bluetoothDevice;
 
                 App.Gone(address);
                 App.WaitFor(() => app.Text("labelInfo", panel1) == "設備１を再接続中。。。");
-                Assert.False(app.Ui(() => app.Find<Button>("buttonSend", panel1).Enabled));
+                App.WaitFor(() => !app.Ui(() => app.Find<Button>("buttonSend", panel1).Enabled));
                 App.Meter(address, "Back");
                 App.WaitFor(() => app.Ui(() => app.Find<Button>("buttonSend", panel1).Enabled));
+                // The dropped device is let go: no late event of it can start another reconnect.
+                Assert.Null(typeof(BluetoothLEDevice).GetField("ConnectionStatusChanged", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dropped));
 
                 app.Send(panel1, "L=61.5");
                 App.WaitFor(() => app.Text("labelData", ch1) == "\u200261.5");

@@ -157,7 +157,11 @@ namespace BLEMeasure
                         if (result.Status == Windows.Devices.Bluetooth.GenericAttributeProfile.GattCommunicationStatus.Success) 
                         { 
                             await LinkGatt();
-                            this.StateChanged(BlueState.isLinked, null);
+                            // At the first connect no panel is bound yet; PanelBinding reports it.
+                            if (bleDevice != null)
+                            {
+                                this.StateChanged(BlueState.isLinked, null);
+                            }
                             islinking = false;
                             return true;
                         }
@@ -172,8 +176,8 @@ namespace BLEMeasure
                 if (this.bluetoothDevice.ConnectionStatus != BluetoothConnectionStatus.Connected)
                 {
                     // The loop may have ended because isAlive was cleared, and then no failure
-                    // dialog is shown.
-                    if (isAlive)
+                    // dialog is shown. With no panel bound yet, the caller reports the failure.
+                    if (isAlive && panelSet != null)
                     {
                         MessageShow(panelSet.InfoInit + "接続に失敗しました。");
                         DisConnect(this, null);

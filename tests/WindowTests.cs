@@ -1,7 +1,10 @@
 using System;
 using System.Drawing;
+using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Windows.Devices.Bluetooth;
+using Windows.Devices.Enumeration;
 using Xunit;
 
 namespace BLEMeasure.Tests
@@ -75,6 +78,37 @@ namespace BLEMeasure.Tests
 
                 app.Connect(App.NewMeter("Meter 3"));
                 App.WaitFor(() => app.Dialog() == "空いているチャンネルがありません。");
+            }
+        }
+
+        [Fact]
+        public void AMeterOutOfRangeWhenConnectIsPressedFailsOnceOrLinksWhenBack()
+        {
+            using (var app = new App())
+            {
+                string address = App.NewMeter("Away");
+                App.WaitFor(() => app.ListLine(address) != null);
+                // The list lags behind the radio: it stops following it, and the meter goes.
+                ((DeviceWatcher)typeof(Form1).GetField("deviceWatcher", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app.Form)).Stop();
+                App.Gone(address);
+                App.WaitFor(() =>
+                {
+                    using (var probe = BluetoothLEDevice.FromIdAsync(address).Result)
+                    {
+                        return probe.ConnectionStatus == BluetoothConnectionStatus.Disconnected;
+                    }
+                });
+
+                app.Connect(address);
+                App.WaitFor(() => app.Dialog() == "設備１接続に失敗しました。");
+                app.CloseDialog();
+                Assert.Null(app.User(1));
+
+                app.Connect(address);
+                App.WaitFor(() => app.User(1) != null);
+                App.Meter(address, "Away");
+                App.WaitFor(() => app.Text("labelInfo", app.Find<PanelSet>("panelSet1")) == "設備１接続済： " + address.ToUpper() + "  Away");
+                Assert.Null(app.Dialog());
             }
         }
 

@@ -333,11 +333,17 @@ namespace BLEMeasure
                 float h = tableLayoutPanel1.Height / (float)236;
                 float w2 = Math.Min(h, w);
 
+                // The replaced fonts are disposed, unless the label kept its old one as equal.
+                Font oldData = labelData.Font;
                 labelData.Font = new Font(PFont.MSPG, (float)(190 * w2));
                 labelData.Location = new Point((int)(-50 * w2), (int)(10 * w2));
 
+                Font oldDB = labelDB.Font;
                 labelDB.Font = new Font(PFont.MSG, (float)(75 * w2));
                 labelDB.Location = new Point((int)(-13 * w2), (int)(143 * w2));
+
+                if (labelData.Font != oldData) oldData.Dispose();
+                if (labelDB.Font != oldDB) oldDB.Dispose();
 
             }
         }
@@ -373,10 +379,16 @@ namespace BLEMeasure
             // Measures a fixed three-line sample instead of the current text, so the font size
             // does not change with the name's length. For example, size 21 in a 93x53 label, with
             // the sample measuring 110x60, gives min(0.845, 0.883) * 21 * 0.98 ≈ 17.4.
-            float fs = NewFontSizeData(labelCH.CreateGraphics(), labelCH.Bounds.Size, labelCH.Font, "Ch1\r\n設備設\r\n設備");
+            float fs;
+            using (Graphics graphics = labelCH.CreateGraphics())
+            {
+                fs = NewFontSizeData(graphics, labelCH.Bounds.Size, labelCH.Font, "Ch1\r\n設備設\r\n設備");
+            }
             Font newFont = new Font(PFont.MSPG, fs);
 
+            Font oldFont = labelCH.Font;
             labelCH.Font = newFont;
+            if (labelCH.Font != oldFont) oldFont.Dispose();
         }
 
         /// <summary>

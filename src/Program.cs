@@ -199,7 +199,7 @@ namespace BLEMeasure
 
             // The pattern is not anchored, so in "T=105.25C" it takes the first match, "105.2".
             string pattern = "([0-9]{1,3}\\.[0-9])"; //例 12.3
-            System.Text.RegularExpressions.Match result = System.Text.RegularExpressions.Regex.Match(System.Text.Encoding.Default.GetString(b), pattern);
+            System.Text.RegularExpressions.Match result = System.Text.RegularExpressions.Regex.Match(System.Text.Encoding.Default.GetString(b ?? new byte[0]), pattern);
 
             // The raw text goes to the panel even when it holds no reading. Encoding.Default is
             // the system ANSI code page.
@@ -282,7 +282,7 @@ namespace BLEMeasure
                 }
                 catch (Exception ex)
                 {
-                    return;
+                    break;
                 }
             }
 
@@ -364,8 +364,7 @@ namespace BLEMeasure
                     }
                     catch (Exception e)
                     {
-                        islinking = false;
-                        return false;
+                        break;
                     }
                 }
 
@@ -429,8 +428,8 @@ namespace BLEMeasure
         }
 
         /// <summary>
-        /// A null or empty cmd writes nothing and returns true. Only Unreachable, ProtocolError or
-        /// an exception return false; other statuses count as sent.
+        /// A null or empty cmd writes nothing and returns true. Any status other than Success, or
+        /// an exception, returns false.
         /// </summary>
         public async Task<bool> sendCMD(string cmd)
         {
@@ -448,7 +447,7 @@ namespace BLEMeasure
                 {
                     //書き込み
                     var res = await arrayGatt[0].WriteValueAsync(buffer, Windows.Devices.Bluetooth.GenericAttributeProfile.GattWriteOption.WriteWithoutResponse);
-                    if (res == Windows.Devices.Bluetooth.GenericAttributeProfile.GattCommunicationStatus.Unreachable || res == Windows.Devices.Bluetooth.GenericAttributeProfile.GattCommunicationStatus.ProtocolError)
+                    if (res != Windows.Devices.Bluetooth.GenericAttributeProfile.GattCommunicationStatus.Success)
                     {
                         return false;
                     }

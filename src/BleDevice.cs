@@ -333,17 +333,11 @@ namespace BLEMeasure
                 float h = tableLayoutPanel1.Height / (float)236;
                 float w2 = Math.Min(h, w);
 
-                // The replaced fonts are disposed, unless the label kept its old one as equal.
-                Font oldData = labelData.Font;
-                labelData.Font = new Font(PFont.MSPG, (float)(190 * w2));
+                ReplaceFont(labelData, new Font(PFont.MSPG, (float)(190 * w2)));
                 labelData.Location = new Point((int)(-50 * w2), (int)(10 * w2));
 
-                Font oldDB = labelDB.Font;
-                labelDB.Font = new Font(PFont.MSG, (float)(75 * w2));
+                ReplaceFont(labelDB, new Font(PFont.MSG, (float)(75 * w2)));
                 labelDB.Location = new Point((int)(-13 * w2), (int)(143 * w2));
-
-                if (labelData.Font != oldData) oldData.Dispose();
-                if (labelDB.Font != oldDB) oldDB.Dispose();
 
             }
         }
@@ -386,9 +380,18 @@ namespace BLEMeasure
             }
             Font newFont = new Font(PFont.MSPG, fs);
 
-            Font oldFont = labelCH.Font;
-            labelCH.Font = newFont;
-            if (labelCH.Font != oldFont) oldFont.Dispose();
+            ReplaceFont(labelCH, newFont);
+        }
+
+        /// <summary>
+        /// Gives the label the new font and disposes the one it replaces. The Font setter keeps
+        /// the old object when the new one is equal, and then the old one stays.
+        /// </summary>
+        private static void ReplaceFont(Label label, Font font)
+        {
+            Font old = label.Font;
+            label.Font = font;
+            if (label.Font != old) old.Dispose();
         }
 
         /// <summary>

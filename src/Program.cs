@@ -317,14 +317,7 @@ namespace BLEMeasure
         public async Task<bool> BluetoothReConnect(string DeviceId)
         {
             islinking = true;
-            this.bluetoothDevice.ConnectionStatusChanged -= this.BluetoothLEDevice_ConnectionStatusChanged;
-            this.bluetoothDevice.NameChanged -= this.BluetoothLEDevice_NameChanged;
-            if (arrayGatt[1] != null)
-            {
-                arrayGatt[1].ValueChanged -= Characteristic_ValueChanged;
-            }
-            service?.Dispose();
-            this.bluetoothDevice.Dispose();
+            ReleaseDevice();
             this.bluetoothDevice = await BluetoothLEDevice.FromIdAsync(DeviceId);
 
             if (this.bluetoothDevice == null)
@@ -413,18 +406,26 @@ namespace BLEMeasure
         public void DisConnect(object sender, EventArgs e)
         {
             isAlive = false;
+            panelSet.SendCMD -= sendCMD;
+            panelSet.EquipClose -= DisConnect;
+            ReleaseDevice();
+
+            StateChanged(BlueState.isClose, null);
+        }
+
+        /// <summary>
+        /// デバイスのイベントと通知を外し、サービスとデバイスを閉じる
+        /// </summary>
+        void ReleaseDevice()
+        {
             this.bluetoothDevice.ConnectionStatusChanged -= this.BluetoothLEDevice_ConnectionStatusChanged;
             this.bluetoothDevice.NameChanged -= this.BluetoothLEDevice_NameChanged;
             if (arrayGatt[1] != null)
             {
                 arrayGatt[1].ValueChanged -= Characteristic_ValueChanged;
             }
-            panelSet.SendCMD -= sendCMD;
-            panelSet.EquipClose -= DisConnect;
             service?.Dispose();
             this.bluetoothDevice.Dispose();
-
-            StateChanged(BlueState.isClose, null);
         }
 
         /// <summary>

@@ -1,12 +1,6 @@
 using System;
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
-using System.Runtime.InteropServices.WindowsRuntime;
-
-using System.IO.Ports;
-
-
 
 namespace BLEMeasure
 {
@@ -329,14 +323,14 @@ namespace BLEMeasure
                 // Scale factor against the 784x236 base size. Taking the smaller ratio keeps the
                 // text inside both dimensions. For example, a 1568x472 table gives w2 = 2, so
                 // labelData uses size 380 at (-100, 20).
-                float w = tableLayoutPanel1.Width / (float)784;
-                float h = tableLayoutPanel1.Height / (float)236;
+                float w = tableLayoutPanel1.Width / 784f;
+                float h = tableLayoutPanel1.Height / 236f;
                 float w2 = Math.Min(h, w);
 
-                ReplaceFont(labelData, new Font(PFont.MSPG, (float)(190 * w2)));
+                ReplaceFont(labelData, new Font(PFont.MSPG, 190 * w2));
                 labelData.Location = new Point((int)(-50 * w2), (int)(10 * w2));
 
-                ReplaceFont(labelDB, new Font(PFont.MSG, (float)(75 * w2)));
+                ReplaceFont(labelDB, new Font(PFont.MSG, 75 * w2));
                 labelDB.Location = new Point((int)(-13 * w2), (int)(143 * w2));
 
             }
@@ -378,9 +372,7 @@ namespace BLEMeasure
             {
                 fs = NewFontSizeData(graphics, labelCH.Bounds.Size, labelCH.Font, "Ch1\r\n設備設\r\n設備");
             }
-            Font newFont = new Font(PFont.MSPG, fs);
-
-            ReplaceFont(labelCH, newFont);
+            ReplaceFont(labelCH, new Font(PFont.MSPG, fs));
         }
 
         /// <summary>
@@ -403,8 +395,7 @@ namespace BLEMeasure
             float w = size.Width / sf.Width;
             float h = size.Height / sf.Height;
 
-            float s = Math.Min(h, w);
-            return s;
+            return Math.Min(h, w);
         }
 
         public static float NewFontSizedb(Graphics graphics, Size size, Font font, string str)
@@ -415,7 +406,7 @@ namespace BLEMeasure
 
             float s = Math.Min(h, w);
             // Takes 70% of the fitted size to leave a margin.
-            return font.Size * s * (float)0.7;
+            return font.Size * s * 0.7f;
         }
         public static float NewFontSizeData(Graphics graphics, Size size, Font font, string str)
         {
@@ -424,7 +415,7 @@ namespace BLEMeasure
             float h = size.Height / sf.Height;
 
             float s = Math.Min(h, w);
-            return font.Size * s * (float)0.98;
+            return font.Size * s * 0.98f;
         }
 
         /// <summary>

@@ -166,7 +166,7 @@ namespace BLEMeasure
                             return true;
                         }
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     {
                         islinking = false;
                         return false;
@@ -280,7 +280,7 @@ namespace BLEMeasure
                         return;
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     break;
                 }
@@ -355,7 +355,7 @@ namespace BLEMeasure
                             return true;
                         }
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     {
                         break;
                     }
@@ -441,9 +441,7 @@ namespace BLEMeasure
 
             if (!string.IsNullOrEmpty(cmd))
             {
-                Windows.Storage.Streams.IBuffer buffer;
-                buffer = null;
-                buffer = Windows.Security.Cryptography.CryptographicBuffer.ConvertStringToBinary(cmd, Windows.Security.Cryptography.BinaryStringEncoding.Utf8);
+                Windows.Storage.Streams.IBuffer buffer = Windows.Security.Cryptography.CryptographicBuffer.ConvertStringToBinary(cmd, Windows.Security.Cryptography.BinaryStringEncoding.Utf8);
                 try
                 {
                     //書き込み
@@ -453,7 +451,7 @@ namespace BLEMeasure
                         return false;
                     }
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     return false;
                 }
@@ -478,14 +476,13 @@ namespace BLEMeasure
                 try
                 {
                     //書き込み
-                    var res = await arrayGatt[0].WriteValueAsync(bf, Windows.Devices.Bluetooth.GenericAttributeProfile.GattWriteOption.WriteWithoutResponse);
+                    await arrayGatt[0].WriteValueAsync(bf, Windows.Devices.Bluetooth.GenericAttributeProfile.GattWriteOption.WriteWithoutResponse);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     return;
                 }
             }
-            return;
         }
 
 
@@ -603,7 +600,7 @@ namespace BLEMeasure
 
             if (x != 0)
             {
-                labelMessage.Height = x * (int)(25);
+                labelMessage.Height = x * 25;
             }
 
             labelMessage.Text = Message;

@@ -50,7 +50,7 @@ namespace BLEMeasure
         }
         private float fAlarm = 60.0f;
         private string ch = "Ch1\r\n";
-        private static float fFontSaize;
+        private static float fFontSize;
         private bool is43;
         private bool isBind;
          
@@ -58,7 +58,7 @@ namespace BLEMeasure
         {
             InitializeComponent();
             // Static, so the last instance created sets the value for every instance.
-            fFontSaize = this.labelCH.Font.Size;
+            fFontSize = this.labelCH.Font.Size;
 
         }
         
@@ -248,14 +248,14 @@ namespace BLEMeasure
                 // Parsed with the current culture, so text that is not a number throws
                 // FormatException. Unlike bleName and IsBind, this method calls Invoke without
                 // checking IsHandleCreated, so the handle must already exist.
-                float data1 = float.Parse(data);
+                float reading = float.Parse(data);
                 this.Invoke(new Action(() =>
                 {
                     // Pads to 5 characters with en spaces so shorter readings stay right-aligned.
                     // For example, 5.2 becomes two en spaces followed by "5.2".
-                    labelData.Text = string.Format("{0:##0.0}", data1).PadLeft(5, '\u2002');
+                    labelData.Text = string.Format("{0:##0.0}", reading).PadLeft(5, '\u2002');
                     // Strictly greater, so a reading equal to the alarm level stays black.
-                    if (data1 > fAlarm)
+                    if (reading > fAlarm)
                     {
                         labelData.ForeColor = System.Drawing.Color.Red;
                     }
@@ -321,17 +321,17 @@ namespace BLEMeasure
                 pictureBoxBLE.Width = pictureBoxBLE.Height * 44 / 58;       // BLE logo サイズ調整
                 LabelCHRefresh();
                 // Scale factor against the 784x236 base size. Taking the smaller ratio keeps the
-                // text inside both dimensions. For example, a 1568x472 table gives w2 = 2, so
+                // text inside both dimensions. For example, a 1568x472 table gives scale = 2, so
                 // labelData uses size 380 at (-100, 20).
                 float w = tableLayoutPanel1.Width / 784f;
                 float h = tableLayoutPanel1.Height / 236f;
-                float w2 = Math.Min(h, w);
+                float scale = Math.Min(h, w);
 
-                ReplaceFont(labelData, new Font(PFont.MSPG, 190 * w2));
-                labelData.Location = new Point((int)(-50 * w2), (int)(10 * w2));
+                ReplaceFont(labelData, new Font(PFont.MSPG, 190 * scale));
+                labelData.Location = new Point((int)(-50 * scale), (int)(10 * scale));
 
-                ReplaceFont(labelDB, new Font(PFont.MSG, 75 * w2));
-                labelDB.Location = new Point((int)(-13 * w2), (int)(143 * w2));
+                ReplaceFont(labelDB, new Font(PFont.MSG, 75 * scale));
+                labelDB.Location = new Point((int)(-13 * scale), (int)(143 * scale));
 
             }
         }

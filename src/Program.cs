@@ -51,8 +51,8 @@ namespace BLEMeasure
         Form1 form;
 
         /// <summary>
-        /// True while a connect attempt runs. ReConnect and Reconnect return at once while it is
-        /// set, so a link event raised during the attempt starts no second attempt.
+        /// True while a connect attempt runs. ReconnectOnConnected and ReconnectAfterDrop return at
+        /// once while it is set, so a link event raised during the attempt starts no second attempt.
         /// </summary>
         bool islinking = false;
 
@@ -107,7 +107,8 @@ namespace BLEMeasure
                 return false;
             }
             // deviceID is stored only after success. After a failed first attempt DeviceID stays
-            // null; Reconnect runs only once a panel is bound, so it never passes that null on.
+            // null; ReconnectAfterDrop runs only once a panel is bound, so it never passes that null
+            // on.
             deviceID = DeviceId;
 
             return true;
@@ -137,14 +138,14 @@ namespace BLEMeasure
             //接続を試みる（３秒以内に応答がなければ「一応」タイムアウトかと思う）
             if (this.bluetoothDevice.ConnectionStatus != BluetoothConnectionStatus.Connected)
             {
-                DateTime Timer = DateTime.Now;
+                DateTime start = DateTime.Now;
 
                 // The 3 s limit is checked only before each query, so one slow
                 // GetGattServicesAsync call can stretch the total past 3 s. Clearing isAlive ends
                 // the loop early.
                 while (this.bluetoothDevice.ConnectionStatus != BluetoothConnectionStatus.Connected && isAlive)
                 {
-                    if (DateTime.Now - Timer >= TimeSpan.FromSeconds(3))
+                    if (DateTime.Now - start >= TimeSpan.FromSeconds(3))
                     {
                         break;
                     }
@@ -236,7 +237,7 @@ namespace BLEMeasure
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        public async void Reconnect(object sender, EventArgs e)
+        public async void ReconnectAfterDrop(object sender, EventArgs e)
         {
             // This is async void run from BackgroundWorker.DoWork. DoWork returns at the first
             // await, so the worker completes before the reconnect finishes.
@@ -262,11 +263,11 @@ namespace BLEMeasure
             // a new one.
             await Task.Delay(1000);
 
-            DateTime Timer = DateTime.Now;
+            DateTime start = DateTime.Now;
 
             while(bluetoothDevice.ConnectionStatus != BluetoothConnectionStatus.Connected && isAlive)
             { 
-                if (DateTime.Now - Timer >= TimeSpan.FromSeconds(3))
+                if (DateTime.Now - start >= TimeSpan.FromSeconds(3))
                 {
                     break;
                 }
@@ -296,7 +297,7 @@ namespace BLEMeasure
             }
         }
 
-        public async void ReConnect(object sender, DoWorkEventArgs e)
+        public async void ReconnectOnConnected(object sender, DoWorkEventArgs e)
         {
             if (islinking)
             { 
@@ -335,11 +336,11 @@ namespace BLEMeasure
             //接続を試みる（３秒以内に応答がなければ「一応」タイムアウトかと思う）
             if (this.bluetoothDevice.ConnectionStatus != BluetoothConnectionStatus.Connected)
             {
-                DateTime Timer = DateTime.Now;
+                DateTime start = DateTime.Now;
 
                 while (this.bluetoothDevice.ConnectionStatus != BluetoothConnectionStatus.Connected)
                 {
-                    if (DateTime.Now - Timer >= TimeSpan.FromSeconds(3))
+                    if (DateTime.Now - start >= TimeSpan.FromSeconds(3))
                     {
                         break;
                     }
@@ -495,8 +496,8 @@ namespace BLEMeasure
             }
 
             // A link that is not Connected switches the panel to reconnecting and retries on a
-            // worker (Reconnect), both only once it is bound. A return to Connected runs ReConnect
-            // only when a panel is bound.
+            // worker (ReconnectAfterDrop), both only once it is bound. A return to Connected runs
+            // ReconnectOnConnected only when a panel is bound.
             if (this.bluetoothDevice.ConnectionStatus != BluetoothConnectionStatus.Connected)
             {
                 if(bleDevice!=null)
@@ -506,7 +507,7 @@ namespace BLEMeasure
 
                 BackgroundWorker bw = new BackgroundWorker();
 
-                bw.DoWork += new DoWorkEventHandler(Reconnect);
+                bw.DoWork += new DoWorkEventHandler(ReconnectAfterDrop);
 
                 bw.RunWorkerAsync();
             }
@@ -517,7 +518,7 @@ namespace BLEMeasure
                 {
                     BackgroundWorker bw = new BackgroundWorker();
 
-                    bw.DoWork += new DoWorkEventHandler(ReConnect);
+                    bw.DoWork += new DoWorkEventHandler(ReconnectOnConnected);
 
                     bw.RunWorkerAsync();
                 }

@@ -240,7 +240,7 @@ namespace BLEMeasure
                 this.Invoke(new Action(() =>
                 {
                     labelData.Text = data;
-                    labelData.ForeColor = Color.FromArgb(0, 0, 0);
+                    labelData.ForeColor = Color.Black;
                 }));
             }
             else
@@ -261,7 +261,7 @@ namespace BLEMeasure
                     }
                     else
                     {
-                        labelData.ForeColor = System.Drawing.Color.FromArgb(0, 0, 0);
+                        labelData.ForeColor = System.Drawing.Color.Black;
                     }
                 }
                 ));

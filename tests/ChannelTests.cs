@@ -36,7 +36,7 @@ namespace BLEMeasure.Tests
 
                 app.Send(panel1, "L=60.0dB");
                 App.WaitFor(() => app.Text("labelData", ch1) == "\u200260.0");
-                Assert.Equal(Color.FromArgb(0, 0, 0).ToArgb(), app.Ui(() => app.Find<Label>("labelData", ch1).ForeColor.ToArgb()));
+                Assert.Equal(Color.Black.ToArgb(), app.Ui(() => app.Find<Label>("labelData", ch1).ForeColor.ToArgb()));
 
                 app.Send(panel1, "L=2.5");
                 App.WaitFor(() => app.Text("labelData", ch1) == "\u2002\u20022.5");

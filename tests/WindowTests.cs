@@ -125,7 +125,7 @@ namespace BLEMeasure.Tests
                 app.Ui(() => app.Find<NumericUpDown>("numericUpDownAlarm").Value = 80.0m);
                 app.Send(panel1, "L=72.5dB");
                 App.WaitFor(() => app.Text("labelData", ch1) == "\u200272.5");
-                Assert.Equal(Color.FromArgb(0, 0, 0).ToArgb(), app.Ui(() => app.Find<Label>("labelData", ch1).ForeColor.ToArgb()));
+                Assert.Equal(Color.Black.ToArgb(), app.Ui(() => app.Find<Label>("labelData", ch1).ForeColor.ToArgb()));
 
                 app.Ui(() => app.Find<NumericUpDown>("numericUpDownAlarm").Value = 70.0m);
                 app.Send(panel1, "L=72.6dB");

@@ -157,7 +157,7 @@ namespace BLEMeasure
                         
                         if (result.Status == Windows.Devices.Bluetooth.GenericAttributeProfile.GattCommunicationStatus.Success) 
                         { 
-                            await LinkGatt();
+                            await LinkGatt(result);
                             // At the first connect no panel is bound yet; PanelBinding reports it.
                             if (bleDevice != null)
                             {
@@ -188,7 +188,7 @@ namespace BLEMeasure
                 return false;
             }
 
-            await LinkGatt();
+            await LinkGatt(await this.bluetoothDevice.GetGattServicesAsync(BluetoothCacheMode.Uncached));
             islinking = false;
             return true;
         }
@@ -350,7 +350,7 @@ namespace BLEMeasure
 
                         if (result.Status == Windows.Devices.Bluetooth.GenericAttributeProfile.GattCommunicationStatus.Success)
                         {
-                            await LinkGatt();
+                            await LinkGatt(result);
                             this.StateChanged(BlueState.isLinked, null);
                             islinking = false;
                             return true;
@@ -373,17 +373,16 @@ namespace BLEMeasure
                 islinking = false;
                 return false;
             }
-            await LinkGatt();
+            await LinkGatt(await this.bluetoothDevice.GetGattServicesAsync(BluetoothCacheMode.Uncached));
             islinking = false;
             return true;
         }
 
         /// <summary>
-        /// 接続したデバイスのGATT：書き込みをarrayGatt[0]、通知をarrayGatt[1]へ、通知を受信開始
+        /// 接続したデバイスのGATT（取得済みのサービス一覧から）：書き込みをarrayGatt[0]、通知をarrayGatt[1]へ、通知を受信開始
         /// </summary>
-        async Task LinkGatt()
+        async Task LinkGatt(Windows.Devices.Bluetooth.GenericAttributeProfile.GattDeviceServicesResult result)
         {
-            var result = await this.bluetoothDevice.GetGattServicesAsync(BluetoothCacheMode.Uncached);
             foreach (var gattService in result.Services)
             {
                 var characteristics = (await gattService.GetCharacteristicsAsync()).Characteristics;

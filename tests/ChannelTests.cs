@@ -67,7 +67,7 @@ namespace BLEMeasure.Tests
             using (var app = new App())
             {
                 var panel1 = app.Find<PanelSet>("panelSet1");
-                string address = app.Linked(panel1);
+                app.Linked(panel1);
                 // An unbound display refuses to send, as during a reconnect.
                 app.Find<BleDevice>("bleDevice1").IsBind = false;
                 app.Send(panel1, "START");

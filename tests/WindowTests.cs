@@ -119,8 +119,7 @@ namespace BLEMeasure.Tests
             {
                 var ch1 = app.Find<BleDevice>("bleDevice1");
                 var panel1 = app.Find<PanelSet>("panelSet1");
-                app.Connect(App.NewMeter("Meter"));
-                App.WaitFor(() => app.Ui(() => app.Find<Button>("buttonSend", panel1).Enabled));
+                app.Linked(panel1);
 
                 app.Ui(() => app.Find<NumericUpDown>("numericUpDownAlarm").Value = 80.0m);
                 app.Send(panel1, "L=72.5dB");

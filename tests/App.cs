@@ -29,17 +29,32 @@ namespace BLEMeasure.Tests
             // The UI thread must not touch this class's statics before this constructor ends.
             var ready = new ManualResetEventSlim();
             Control control = null;
+            Exception failed = null;
             var thread = new Thread(() =>
             {
-                control = new Control();
-                control.CreateControl();
-                IntPtr handle = control.Handle;
+                try
+                {
+                    control = new Control();
+                    control.CreateControl();
+                    IntPtr handle = control.Handle;
+                }
+                catch (Exception e)
+                {
+                    // Without a display, fail every test at once instead of waiting for ever.
+                    failed = e;
+                    ready.Set();
+                    return;
+                }
                 ready.Set();
                 Application.Run();
             }) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             ready.Wait();
+            if (failed != null)
+            {
+                throw new InvalidOperationException("The UI thread could not start.", failed);
+            }
             ui = control;
         }
 

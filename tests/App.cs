@@ -42,11 +42,12 @@ namespace BLEMeasure.Tests
                 {
                     // Without a display, fail every test at once instead of waiting for ever.
                     failed = e;
-                    ready.Set();
-                    return;
                 }
                 ready.Set();
-                Application.Run();
+                if (failed == null)
+                {
+                    Application.Run();
+                }
             }) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
